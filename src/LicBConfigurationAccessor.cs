@@ -25,6 +25,7 @@ namespace torneTec.SessionManagerGUI.LicBConfigManager
 
             this.path = filepath;
             this.configFile = new FileInfo(this.path);
+            this.schemaPath = Path.Combine(this.configFile.DirectoryName, "LicBConfig.xsd");
         }
 
         public LicBConfigurationAccessor()
