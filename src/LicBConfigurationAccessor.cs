@@ -12,7 +12,7 @@ namespace torneTec.SessionManagerGUI.LicBConfigManager
         private string path;
         private string schemaPath;
         private FileInfo configFile;
-        private Crypter c = new Crypter();
+        private Crypter crypter = new Crypter();
         private LicenseBorrowingConfig model;
         private bool? successfullyLoaded;
 
@@ -674,8 +674,8 @@ namespace torneTec.SessionManagerGUI.LicBConfigManager
 
         public string Password
         {
-            get { return this.c.Decrypt(this.model.SecureSettings.Password); }
-            set { this.model.SecureSettings.Password = this.c.Encrypt(value); }
+            get { return this.crypter.Decrypt(this.model.SecureSettings.Password); }
+            set { this.model.SecureSettings.Password = this.crypter.Encrypt(value); }
         }
 
         public string ServerAddress
